@@ -45,7 +45,7 @@ public class AdadPlugin : MonoBehaviour {
 		adadUnityObject.Call("enableBannerAds");
 	}
 	public void PrepareInterstitial() {
-		adadUnityObject.Call("prepareInterstitial", new InterstitialAdListener());
+		adadUnityObject.Call("prepareInterstitial", new AdManager.InterstitialAdListener());
 	}
 	public void ShowInterstitial() {
 		adadUnityObject.Call("showInterstitial", activity);

@@ -187,10 +187,10 @@ public class EnemyController : MonoBehaviour {
 
 		//check reach
 		if(nearDest()){
-			// A single path stops at its last node. Other path types keep getting a next node.
+			// A plain path stops at its last node. Other path types keep getting a next node.
 			if(path.isLastNode(pathNodeIndex)){
 				Vector3 point = path.getNextNode(ref pathNodeIndex);
-				if(path.type != PathMaker.PathType.single){
+				if(path.type != Path.PathType.None){
 					setDestPos(point);
 				}else{
 					stay = true;

@@ -226,7 +226,7 @@ public class MissionController : MonoBehaviour {
                 pm = inst.veteranPaths[index];
                 inst.veteranPaths.RemoveAt(index);
             }
-            else if (_type == EnemyController.EnemyType.normal)
+            else if (_type == EnemyController.EnemyType.ground)
             {
                 int index = UnityEngine.Random.Range(0, inst.groundPaths.Count);
                 pm = inst.groundPaths[index];
@@ -306,7 +306,7 @@ public class MissionController : MonoBehaviour {
         {
             inst.airPaths.Add(_pm);
         }
-        else if (_type == EnemyController.EnemyType.normal)
+        else if (_type == EnemyController.EnemyType.ground)
         {
             inst.groundPaths.Add(_pm);
         }

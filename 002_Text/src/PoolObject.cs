@@ -11,4 +11,12 @@ public class PoolObject : MonoBehaviour
     public Pool pool;
     [HideInInspector]
     public AudioSource audioSource;
+
+    /// <summary>
+    /// Lets callers keep a fetched copy as its GameObject; null stays null.
+    /// </summary>
+    public static implicit operator GameObject(PoolObject _po)
+    {
+        return _po == null ? null : _po.gameObject;
+    }
 }
