@@ -19,7 +19,7 @@ namespace UnityEngine
             GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject copy = null;
-            Host.Build(() =>
+            Host.Quiet(() =>
             {
                 copy = CopyTree(source, null, map);
                 foreach (var pair in map.ToList())
@@ -28,6 +28,7 @@ namespace UnityEngine
                 copy.transform.position = position ?? source.transform.position;
                 copy.transform.rotation = rotation ?? source.transform.rotation;
             });
+            Host.WakeTree(copy);
             return (T)map[original];
         }
 

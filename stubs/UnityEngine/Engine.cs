@@ -348,7 +348,11 @@ namespace UnityEngine.SceneManagement
         public static void Register(string name, Action build) => builders.Add((name, build));
 
         public static void LoadScene(int index) => pending = index;
-        public static void LoadScene(string name) => pending = builders.FindIndex(b => b.name == name);
+        public static void LoadScene(string name)
+        {
+            pending = builders.FindIndex(b => b.name == name);
+            if (pending < 0) Debug.LogError("Scene '" + name + "' is not in the build");
+        }
         public static Scene GetActiveScene() => new Scene { name = active < 0 ? "" : builders[active].name };
     }
 }

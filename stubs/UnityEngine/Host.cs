@@ -90,11 +90,26 @@ namespace UnityEngine
         /// <summary>Runs a builder as a scene file loads: Awake and OnEnable wait until it returns.</summary>
         public static void Build(Action builder)
         {
+            bool outer = Quiet(builder);
+            if (!outer) WakeAll();
+        }
+
+        internal static bool Quiet(Action builder)
+        {
             bool outer = building;
             building = true;
             try { builder(); }
             finally { building = outer; }
-            if (!outer) WakeAll();
+            return outer;
+        }
+
+        /// <summary>Awake and OnEnable for a new copy, unless a builder is running.</summary>
+        internal static void WakeTree(GameObject go)
+        {
+            if (building || !go.live) return;
+            foreach (GameObject o in Tree(go).Where(o => o.activeInHierarchy).ToList())
+                foreach (MonoBehaviour mb in o.components.OfType<MonoBehaviour>().ToList())
+                    if (!mb.awoken) Wake(mb);
         }
 
         /// <summary>Marks a built object as a prefab asset: outside every scene, no messages.</summary>

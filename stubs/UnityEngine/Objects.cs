@@ -32,14 +32,11 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.place = Place.Kept;
         }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject go in Host.objects)
-                if (go.live && go.activeInHierarchy)
-                    foreach (Component c in go.components)
-                        if (c is T t && !c.destroyed) return t;
-            return null;
-        }
+        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+
+        public static T[] FindObjectsOfType<T>() where T : Object =>
+            Host.objects.Where(go => go.live && go.activeInHierarchy)
+                .SelectMany(go => go.components.Where(c => !c.destroyed).OfType<T>()).ToArray();
     }
 
     internal enum Place { Scene, Kept, Asset }
@@ -96,19 +93,23 @@ namespace UnityEngine
         public T GetComponent<T>() => components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault();
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
 
-        public T[] GetComponentsInChildren<T>()
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             List<T> found = new List<T>();
-            Collect(transform, found);
+            Collect(transform, found, includeInactive);
             return found.ToArray();
         }
 
-        static void Collect<T>(Transform t, List<T> found)
+        static void Collect<T>(Transform t, List<T> found, bool includeInactive)
         {
-            if (!t.gameObject.activeInHierarchy) return;
+            if (!includeInactive && !t.gameObject.activeInHierarchy) return;
             found.AddRange(t.gameObject.GetComponents<T>());
-            foreach (Transform child in t.children) Collect(child, found);
+            foreach (Transform child in t.children) Collect(child, found, includeInactive);
         }
+
+        /// <summary>The first active object of that name.</summary>
+        public static GameObject Find(string name) =>
+            Host.objects.FirstOrDefault(go => go.live && go.activeInHierarchy && go.name == name);
     }
 
     public class Component : Object
@@ -120,7 +121,7 @@ namespace UnityEngine
         public bool CompareTag(string t) => gameObject.CompareTag(t);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
     }
 
     public class Behaviour : Component
