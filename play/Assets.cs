@@ -230,6 +230,12 @@ namespace Play
             { "! ﺪﺷﺎﺑ ﻩﺪﺷ ﺯﺎﺑ ﺪﯾﺎﺑ ﻞﺒﻗ ﻪﻠﺣﺮﻣ", "Finish the mission before it first!" },
         };
 
+        /// <summary>Button labels: the English key, shaped Persian, then English.</summary>
+        static readonly string[,] Labels =
+        {
+            { "Play", "بازی" }, { "Store", "فروشگاه" }, { "Hangar", "آشیانه" }, { "Back", "بازگشت" },
+        };
+
         static GameObject Dictionary()
         {
             GameObject d = Obj("Dictionary");
@@ -242,6 +248,13 @@ namespace Play
                     var s = new LanguageManager.Sentence { key = Sentences[i, 0] };
                     s.translates.Add(new LanguageManager.Sentence.Translate { translate = Sentences[i, 0], language = LanguageManager.Language.FA });
                     s.translates.Add(new LanguageManager.Sentence.Translate { translate = Sentences[i, 1], language = LanguageManager.Language.EN });
+                    lm.sentences.Add(s);
+                }
+                for (int i = 0; i < Labels.GetLength(0); i++)
+                {
+                    var s = new LanguageManager.Sentence { key = Labels[i, 0] };
+                    s.translates.Add(new LanguageManager.Sentence.Translate { translate = Skill.Framework.Text.Persian.Convert(Labels[i, 1]), language = LanguageManager.Language.FA });
+                    s.translates.Add(new LanguageManager.Sentence.Translate { translate = Labels[i, 0], language = LanguageManager.Language.EN });
                     lm.sentences.Add(s);
                 }
             });

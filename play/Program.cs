@@ -67,7 +67,7 @@ namespace Play
                         break;
                 }
             }
-            catch (Exception ex) when (ex is FormatException || ex is ArgumentException || ex is IndexOutOfRangeException)
+            catch (Exception ex) when (ex is FormatException || ex is ArgumentException || ex is IndexOutOfRangeException || ex is InvalidCastException)
             {
                 Say("error: " + ex.Message);
                 return;
@@ -114,6 +114,7 @@ namespace Play
             if (type == typeof(string)) return arg;
             if (type.IsEnum) return Enum.Parse(type, arg);
             if (type == typeof(BaseEventData)) return new PointerEventData { position = Point(arg) };
+            if (type == typeof(GameObject)) return GameObject.Find(arg) ?? throw new ArgumentException("no active object " + arg);
             return System.Convert.ChangeType(arg, type, Inv);
         }
 

@@ -136,7 +136,7 @@ namespace Play
                 Add<HeliSetting>(model, s =>
                 {
                     s.unlocked = i == 0;
-                    s.price = 1000 * i;
+                    s.price = 500 + 500 * i;
                     if (i == Assets.Helis.Length - 1)
                     {
                         s.bySoftCurrency = false;

@@ -46,7 +46,7 @@ public class MissionButtonMaker : MonoBehaviour {
                 Button b1 = temp.GetComponent<Button>();
                 temp.transform.GetChild(0).GetComponent<Text>().text = ((buttonIndex + 1).ToString());
 
-                temp.GetComponent<MissionIndex>().index = buttonIndex + 1;
+                temp.GetComponent<MissionIndex>().index = buttonIndex;
 
                 b1.transform.SetSiblingIndex(buttonIndex);
 
