@@ -20,6 +20,7 @@ namespace Play
         static void Menu()
         {
             Add<ManagersLoader>(Obj("ManagersLoader"), l => l.ManagersPrefab = Assets.Managers);
+            Add<AdadPlugin>(Obj("AdadPlugin"), p => p.enabled = false);
             Transform canvas = UI("Canvas", null, 0, 0, 1920, 1080).transform;
             UIManager um = Add<UIManager>(Obj("UIManager"));
             um.gameObject.AddComponent<AudioSource>();

@@ -462,7 +462,7 @@ public class AdManager : MonoBehaviour
 			bool isAvailable = false;
 		void Start ()
 		{
-			Tapsell.initialize ("YOUR_TAPSELL_KEY");
+			Tapsell.initialize (AdManager.Instance.TapsellKey);
 			// Fires after each shown ad and is forwarded as onVideoAdFinishedEvent.
 			Tapsell.setRewardListener( (TapsellAdFinishedResult _result)=> {
 				onFinished(_result.completed);
@@ -480,7 +480,7 @@ public class AdManager : MonoBehaviour
 	IEnumerator iRequestAd(float _delay = 0)
 	{
 				yield return new WaitForSeconds(_delay);
-			Tapsell.requestAd("YOUR_TAPSELL_ZONE_ID",
+			Tapsell.requestAd(AdManager.Instance.TapsellZoneId,
 						true,
 						(TapsellResult _result) => {
 				//Ad request has been filled by tapsell. Now if you call tapsell.showAd, you will see the ad

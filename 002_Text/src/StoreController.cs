@@ -140,6 +140,8 @@ public class StoreController : MonoBehaviour {
                 BuyItem("removead");
                 break;
             case PurchaseState.Purchased:
+            case PurchaseState.PurchaseSuccessful:
+            case PurchaseState.PurchaseSuccessfulNoAlarm:
                 finishPurchase(itemId);
                 break;
             // Restored, deferred and failed purchases grant nothing.

@@ -202,7 +202,9 @@ namespace UnityEngine
             Time.frameCount++;
             List<Action> actions = nextFrame.ToList();
             nextFrame.Clear();
-            foreach (Action a in actions) a();
+            foreach (Action a in actions)
+                try { a(); }
+                catch (Exception ex) { Report(ex); }
             ProcessStarts();
             const float frame = 1f / 60f;
             fixedDebt += frame * Time.timeScale;
