@@ -36,7 +36,7 @@ namespace Play
 
         public static GameObject Panel(string name, Transform parent, bool active = false)
         {
-            GameObject go = UI(name, parent, 960, 540, 1920, 1080);
+            GameObject go = UI(name, parent, 0, 0, 1920, 1080);
             go.SetActive(active);
             return go;
         }

@@ -235,7 +235,7 @@ namespace Play
 
             if (tutorial)
             {
-                Add<OnScreenStick>(UI("OnScreenStick", mc.mainUI.transform, 960, 540, 1920, 1080), s =>
+                Add<OnScreenStick>(UI("OnScreenStick", mc.mainUI.transform, 0, 0, 1920, 1080), s =>
                 {
                     s.borderT = (RectTransform)UI("StickBorder", s.transform, 0, 0, 200, 200).transform;
                     s.stickT = (RectTransform)UI("StickThumb", s.borderT, 0, 0, 60, 60).transform;

@@ -34,4 +34,24 @@ static class Fresh
     }
 
     public static T Find<T>(string name) where T : Component => GameObject.Find(name)?.GetComponent<T>();
+
+    /// <summary>Opens a mission from the menu, with the missions before it won.</summary>
+    public static HeliController Mission(int button, bool godMode = false)
+    {
+        Start(() => { DataStorage.Init(); DataStorage.SetIntData(DataStorage.DataNames.lastMission, button - 1); });
+        Run("UIManager.changeUIStat mission", "click " + button, "wait 0.1");
+        MissionController.inst.GodMode = godMode;
+        return MissionController.GetPlayer();
+    }
+
+    /// <summary>Runs frames until the condition holds; false if the time runs out first.</summary>
+    public static bool Until(Func<bool> condition, float seconds)
+    {
+        for (int i = 0; i < seconds * 60; i++)
+        {
+            if (condition()) return true;
+            Host.Frame();
+        }
+        return condition();
+    }
 }

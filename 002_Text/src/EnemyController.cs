@@ -119,9 +119,9 @@ public class EnemyController : MonoBehaviour {
 	public void hit(int _damage){
 		if(cHealth>0){
 			float uv = 1;
-			uv = HeliGeneral.GetUpgradeValue(HeliGeneral.armorUpgrade);
-			// Damage is scaled by the armor upgrade value. For example, 20 damage with a value of
-			// 1.5 removes 30 health.
+			uv = HeliGeneral.GetUpgradeValue(HeliGeneral.damageUpgrade);
+			// Damage is scaled by the damage upgrade value. For example, 20 damage with a value of
+			// 0.8 removes 16 health.
 			cHealth-=(int)((float)_damage*uv);
 			if(healthT!=null){
 				healthT.localScale = new Vector3(Mathf.Clamp01((float)cHealth/(float)health),1,1);

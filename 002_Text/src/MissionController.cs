@@ -391,7 +391,7 @@ public class MissionController : MonoBehaviour {
     }
     public void loadNextMission()
     {
-        if (missionIndex < missions.Length - 1)
+        if (missionIndex < missions.Length)
         {
             Time.timeScale = 1;
             // Next mission reloads the current scene, which reads the already raised missionIndex;

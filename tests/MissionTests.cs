@@ -1,0 +1,119 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Names = DataStorage.DataNames;
+
+public class MissionTests
+{
+    static bool Shown(string name) => GameObject.Find(name) != null;
+    static int Saved(object key) => DataStorage.GetIntData(key);
+
+    [Fact]
+    public void HoldingFireWinsMissionOneThenNextRetryAndMenu()
+    {
+        HeliController hc = Fresh.Mission(1);
+        Assert.Equal(new Vector3(0, 5, 0), hc.transform.position);
+        Assert.True(Shown("ShieldButton") && Shown("CallButton") && Shown("AllInButton") && Shown("AntiRadarButton") && Shown("RepairButton"));
+        Assert.Equal(2, MissionController.inst.allEnemyCount);
+        Fresh.Run("key Space 30");
+        Assert.True(Shown("endGameUI") && Shown("NextButton"));
+        Assert.Equal("35", Fresh.Find<Text>("RewardText").text);
+        Assert.Equal(35, Saved(Names.coin));
+        Assert.Equal(1, Saved(Names.lastMission));
+
+        Fresh.Run("click NextButton", "wait 0.1");
+        Assert.Equal(1, MissionController.missionIndex);
+        Assert.Equal(13, Saved(Names.fuel));
+        Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
+        Fresh.Run("MissionController.retryMission", "wait 0.1");
+        Assert.Equal(12, Saved(Names.fuel));
+        DataStorage.SetIntData(Names.fuel, 0);
+        Fresh.Run("MissionController.retryMission");
+        Assert.True(Shown("fuelUI"));
+
+        MissionController.missionIndex = 41;
+        Fresh.Run("MissionController.EndGame");
+        Assert.True(Shown("endGameUI"));
+        Assert.False(Shown("NextButton"));
+        Fresh.Run("click EndMenuButton", "wait 0.1");
+        Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void PathsLoopBounceAndStop()
+    {
+        Fresh.Mission(1, true);
+        List<int> Walk(string name, int steps)
+        {
+            Path path = GameObject.Find(name).GetComponent<PathMaker>().path;
+            path.dir = 1;
+            int index = 0;
+            var seen = new List<int>();
+            for (int i = 0; i < steps; i++)
+            {
+                Vector3 p = path.getNextNode(ref index);
+                Assert.Equal(path.nodes[index].pos, p);
+                seen.Add(index);
+            }
+            return seen;
+        }
+        Assert.Equal(new[] { 1, 2, 3, 1, 2, 3, 1 }, Walk("LoopPath", 7));
+        Assert.Equal(new[] { 1, 2, 1, 2, 1 }, Walk("BouncePath", 5));
+        Assert.Equal(new[] { 1, 2, 2, 2 }, Walk("PlainPath", 4));
+    }
+
+    [Fact]
+    public void EnemiesComeOneAtATimeHaltOnStaysAndTurnAggressive()
+    {
+        Fresh.Mission(1, true);
+        Assert.True(Fresh.Until(() => HeliController.enemies.Count == 2, 5));
+        EnemyController ground = HeliController.enemies.First(e => e.type == EnemyController.EnemyType.ground);
+        EnemyController air = HeliController.enemies.First(e => e.type == EnemyController.EnemyType.air);
+        Assert.True(Fresh.Until(() => Mathf.Abs(ground.transform.position.x + 6) < 0.1f, 5));
+        float halted = ground.transform.position.x;
+        Fresh.Run("wait 0.8");
+        Assert.Equal(halted, ground.transform.position.x);
+        Assert.True(Fresh.Until(() => Mathf.Abs(ground.transform.position.x) < 0.1f, 5));
+        Fresh.Run("wait 2");
+        Assert.InRange(ground.transform.position.x, -0.1f, 0.1f);
+        Assert.True(Fresh.Until(() => air.moveType == EnemyController.MoveType.agressive, 10));
+        Assert.Equal(2, HeliController.enemies.Count);
+    }
+
+    [Fact]
+    public void FlightFollowsAxesAndSticksWithinTheBoundary()
+    {
+        HeliController hc = Fresh.Mission(1, true);
+        Fresh.Run("axis Horizontal 1 1");
+        Assert.InRange(hc.transform.position.x, -4.5f, -3f);
+        Fresh.Run("axis Horizontal 1 4");
+        Assert.InRange(hc.transform.position.x, -8f, -7.5f);
+        Input.SetAxis("Horizontal", 1);
+        Fresh.Run("axis Vertical 1 0.5");
+        Input.SetAxis("Horizontal", 0);
+        Assert.InRange(hc.transform.position.y, 6.5f, 7.5f);
+        Assert.InRange(hc.transform.position.x, -8f, -7.5f);
+        Fresh.Run("wait 3");
+        Transform cam = Camera.main.transform;
+        Assert.InRange(cam.position.x - hc.transform.position.x, -4.5f, 4.5f);
+        Assert.Equal(hc.transform.position.y + 1, cam.position.y, 1);
+        Vector3 aim = hc.getHitPos();
+        Assert.Equal(hc.transform.position.x, aim.x, 1);
+        Assert.Equal(Camera.main.WorldToScreenPoint(aim).x, HeliGeneral.getCrossHair().position.x, 1);
+
+        Fresh.Run("StickController.pointerDown 240,222", "StickController.drag 245,222", "wait 1");
+        Assert.True(hc.transform.position.x < -7.5f);
+        Fresh.Run("StickController.pointerDown 245,222", "StickController.drag 235,222", "wait 2");
+        Assert.True(hc.transform.position.x > 7.5f);
+        Fresh.Run("StickController.pointerUp", "axis Horizontal 1 3", "wait 0.1");
+        float x = hc.transform.position.x;
+        Fresh.Run("StickController.pointerDown 240,222", "StickController.drag 239.8,222", "wait 1");
+        Assert.Equal(x, hc.transform.position.x, 3);
+        Fresh.Run("StickController.drag 239,222", "wait 1");
+        Assert.True(hc.transform.position.x > x + 1);
+    }
+}
