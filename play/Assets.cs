@@ -115,8 +115,8 @@ namespace Play
                 hc.mask = (1 << EnemyLayer) | (1 << GroundLayer);
                 hc.shieldGo = shield;
                 hc.gun = Weapon(h, HeliWeapon.WeaponType.gun, gunBullet, KeyCode.Space, new[] { gunMuzzle }, 0.05f, 0, 0.05f, 0.02f);
-                hc.missile = Weapon(h, HeliWeapon.WeaponType.missile, missile, KeyCode.X, missileMuzzles, 0.3f, 4, 1, 0.02f);
-                hc.trackerMissile = Weapon(h, HeliWeapon.WeaponType.trackinMissile, tracking, KeyCode.C, missileMuzzles, 0.3f, 2, 1, 0.02f);
+                hc.missile = Weapon(h, HeliWeapon.WeaponType.missile, missile, KeyCode.X, missileMuzzles, 0.3f, 4, 1, 0.01f);
+                hc.trackerMissile = Weapon(h, HeliWeapon.WeaponType.trackinMissile, tracking, KeyCode.C, missileMuzzles, 0.3f, 2, 1, 0.01f);
             });
             var keys = new Dictionary<HeliSpecial.SpecialType, (KeyCode, float)>
             {

@@ -38,7 +38,12 @@ static class Fresh
     /// <summary>Opens a mission from the menu, with the missions before it won.</summary>
     public static HeliController Mission(int button, bool godMode = false)
     {
-        Start(() => { DataStorage.Init(); DataStorage.SetIntData(DataStorage.DataNames.lastMission, button - 1); });
+        Start(() =>
+        {
+            DataStorage.Init();
+            DataStorage.SetIntData(DataStorage.DataNames.lastMission, button - 1);
+            DataStorage.SetIntData(DataStorage.DataNames.lastMissionPack, (button - 1) / 21);
+        });
         Run("UIManager.changeUIStat mission", "click " + button, "wait 0.1");
         MissionController.inst.GodMode = godMode;
         return MissionController.GetPlayer();

@@ -116,4 +116,94 @@ public class MissionTests
         Fresh.Run("StickController.drag 239,222", "wait 1");
         Assert.True(hc.transform.position.x > x + 1);
     }
+
+    [Fact]
+    public void TutorialPausesStepsThroughThenStartsTheFirstWave()
+    {
+        Fresh.Start();
+        Fresh.Run("click PlayButton", "wait 2");
+        Assert.Equal("Tutorial", SceneManager.GetActiveScene().name);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(MissionController.Paused && Shown("Tutorial1"));
+        Assert.Empty(HeliController.enemies);
+        Fresh.Run("click NextTutorialButton");
+        Assert.True(Shown("Tutorial2") && !Shown("Tutorial1"));
+        Fresh.Run("click NextTutorialButton", "click NextTutorialButton");
+        Assert.False(Shown("Tutorials"));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(MissionController.Paused);
+        Assert.True(Fresh.Until(() => HeliController.enemies.Count > 0, 3));
+
+        HeliController hc = MissionController.GetPlayer();
+        Fresh.Run("OnScreenStick.onTouchDown 400,300", "OnScreenStick.onTouchMove 420,300", "wait 1");
+        Assert.Equal(0, hc.transform.position.x, 3);
+        Fresh.Run("OnScreenStick.onTouchMove 450,300", "wait 1");
+        Assert.True(hc.transform.position.x < -1);
+        Fresh.Run("OnScreenStick.onToucnUp 450,300");
+        Assert.False(Shown("StickBorder"));
+        Assert.Equal(Vector3.zero, hc.externalForce);
+    }
+
+    [Fact]
+    public void EffectsAndHelpers()
+    {
+        var log = new System.IO.StringWriter();
+        var stdout = System.Console.Out;
+        System.Console.SetOut(log);
+        try
+        {
+            HeliController hc = Fresh.Mission(1, true);
+            Assert.True(Shown("MissionStartText"));
+            Fresh.Run("wait 2.1");
+            Assert.False(Shown("MissionStartText"));
+            Assert.Equal("mission started", Fresh.Find<Text>("ConsoleText").text);
+            Console.AddText("more");
+            Assert.Equal("mission started\nmore", Fresh.Find<Text>("ConsoleText").text);
+
+            HeliBullet missile = PoolManager.Fetch(hc.missile.bullet, new Vector3(0, 5, -5), Quaternion.identity).GetComponent<HeliBullet>();
+            missile.destroy(new Vector3(0, 0, -5));
+            PoolObject explosion = Object.FindObjectsOfType<PoolObject>().First(p => p.name.StartsWith("Explosion"));
+            AudioClipChooser chooser = explosion.GetComponent<AudioClipChooser>();
+            Assert.True(chooser.audioSource.isPlaying);
+            Assert.Contains(chooser.audioSource.clip, chooser.clips);
+            Fresh.Run("wait 1.1");
+            Assert.False(explosion.gameObject.activeSelf);
+            Assert.False(missile.extraFX.gameObject.activeSelf);
+            Assert.Null(missile.extraFX.parent);
+            Assert.Same(explosion, PoolManager.Fetch(missile.hitFx, Vector3.zero, Quaternion.identity));
+
+            Flap flap = hc.GetComponentsInChildren<Flap>()[0];
+            Quaternion turned = flap.transform.rotation;
+            Renderer rotor = flap.GetComponent<Renderer>();
+            flap.visAnim = true;
+            Fresh.Run("wait 0.1");
+            Assert.NotEqual(turned.y, flap.transform.rotation.y);
+            bool shown = rotor.enabled;
+            Host.Frame();
+            Host.Frame();
+            Assert.NotEqual(shown, rotor.enabled);
+
+            Material ground = GameObject.Find("Ground").GetComponent<MeshRenderer>().material;
+            float offset = ground.mainTextureOffset.y;
+            Fresh.Run("wait 0.5");
+            Assert.True(ground.mainTextureOffset.y > offset + 0.1f);
+
+            Assert.True(Fresh.Until(() => HeliController.enemies.Count > 0, 3));
+            EnemyController enemy = HeliController.enemies[0];
+            Assert.Equal(Vector3.forward, enemy.healthT.forward);
+            enemy.hit(1);
+            Assert.Contains("on hit", log.ToString());
+
+            SoundManager sounds = Fresh.Find<SoundManager>("SoundManager");
+            Assert.Equal(1, sounds.idPool["explode"]);
+            Assert.Equal(0, sounds.clipPool[sounds.clips[0].clip]);
+            SoundManager.PlaySFX(sounds.clips[1].clip, Vector3.zero);
+            Assert.Same(sounds.clips[1].clip, AudioSource.PlayedAtPoint.Last());
+
+            FPSDisplay fps = Fresh.Find<FPSDisplay>("FPSDisplay");
+            float average = (float)typeof(FPSDisplay).GetField("deltaTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(fps);
+            Assert.Equal(1 / 60f, average, 3);
+        }
+        finally { System.Console.SetOut(stdout); }
+    }
 }
