@@ -3,11 +3,10 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Fresh;
 
 public class CombatTests
 {
-    static bool Shown(string name) => GameObject.Find(name) != null;
-    static string Text(string name) => Fresh.Find<Text>(name).text;
     static float HealthWidth() => GUI.Drawn.First(d => d.texture == "healthUI").rect.width;
     static AudioSource Empty() => Fresh.Find<AudioSource>("emptyAudioSource");
 
@@ -17,11 +16,11 @@ public class CombatTests
         HeliController hc = Fresh.Mission(1, true);
         Assert.True(Fresh.Until(() => HeliController.targets.Count > 0, 5));
         Fresh.Run("TrackerButton.triggerPull");
-        Assert.Equal("2", Text("TrackerAmmo"));
+        Assert.Equal("2", TextOf("TrackerAmmo"));
         Assert.Contains(GUI.Drawn, d => d.texture == "trackCrosshair");
         Assert.True(Fresh.Until(() => HeliController.targets.Any(t => t.locked), 5));
         Fresh.Run("TrackerButton.triggerPull");
-        Assert.NotEqual("2", Text("TrackerAmmo"));
+        Assert.NotEqual("2", TextOf("TrackerAmmo"));
 
         Image gun = HeliGeneral.getWeaponUI1();
         Input.SetKey(KeyCode.Space, true);
@@ -33,11 +32,11 @@ public class CombatTests
         Assert.Equal(0, gun.fillAmount);
 
         for (int i = 0; i < 4; i++) Fresh.Run("MissileButton.triggerPull", "wait 0.3");
-        Assert.Equal("0", Text("MissileAmmo"));
+        Assert.Equal("0", TextOf("MissileAmmo"));
         Empty().Stop();
         Fresh.Run("MissileButton.triggerPull");
         Assert.True(Empty().isPlaying);
-        Assert.True(Fresh.Until(() => Text("MissileAmmo") == "4", 10));
+        Assert.True(Fresh.Until(() => TextOf("MissileAmmo") == "4", 10));
     }
 
     [Fact]
@@ -121,7 +120,7 @@ public class CombatTests
         Assert.True(Fresh.Until(() => HeliController.targets.Count > 0, 5));
         Fresh.Run("click AllInButton");
         Assert.All(HeliController.targets, t => Assert.True(t.locked));
-        Assert.True(Fresh.Until(() => Text("MissileAmmo") != "4" && Text("TrackerAmmo") != "2", 1));
+        Assert.True(Fresh.Until(() => TextOf("MissileAmmo") != "4" && TextOf("TrackerAmmo") != "2", 1));
 
         EnemyController ground = null;
         Assert.True(Fresh.Until(() => (ground = HeliController.enemies.FirstOrDefault(e => Mathf.Abs(e.transform.position.x) < 0.1f && e.transform.position.z < -12.5f)) != null, 15));

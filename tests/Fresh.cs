@@ -34,6 +34,9 @@ static class Fresh
     }
 
     public static T Find<T>(string name) where T : Component => GameObject.Find(name)?.GetComponent<T>();
+    public static string TextOf(string name) => Find<UnityEngine.UI.Text>(name).text;
+    public static bool Shown(string name) => GameObject.Find(name) != null;
+    public static int Saved(object key) => DataStorage.GetIntData(key);
 
     /// <summary>Opens a mission from the menu, with the missions before it won.</summary>
     public static HeliController Mission(int button, bool godMode = false)

@@ -5,13 +5,11 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Fresh;
 using Names = DataStorage.DataNames;
 
 public class MenuTests
 {
-    static string Text(string name) => Fresh.Find<Text>(name).text;
-    static bool Shown(string name) => GameObject.Find(name) != null;
-    static int Saved(object key) => DataStorage.GetIntData(key);
 
     static Action Saves(params (object key, int value)[] values) => () =>
     {
@@ -30,15 +28,15 @@ public class MenuTests
         Assert.Equal(12, FuelDispenser.Fuel);
         Assert.Equal(12, Saved(Names.fuel));
         Fresh.Run("wait 1.5");
-        Assert.InRange(int.Parse(Text("FuelCounter")), 177, 179);
+        Assert.InRange(int.Parse(TextOf("FuelCounter")), 177, 179);
         Fresh.Run("click FuelButton", "click AddFuelButton");
         Assert.Equal(13, Saved(Names.fuel));
-        Assert.Equal("900", Text("CoinText"));
+        Assert.Equal("900", TextOf("CoinText"));
         Assert.Equal(130, ((RectTransform)GameObject.Find("FuelBar").transform).sizeDelta.x, 1);
         Fresh.Run("click FullTankButton");
         Assert.Equal(13, FuelDispenser.Fuel);
         Assert.Equal(900, Saved(Names.coin));
-        Assert.Equal("ﺪﯾﺭﺍﺪﻧ ﯽﻓﺎﻛ ﻪﻜﺳ", Text("CoinPopupText"));
+        Assert.Equal("ﺪﯾﺭﺍﺪﻧ ﯽﻓﺎﻛ ﻪﻜﺳ", TextOf("CoinPopupText"));
         Fresh.Run("UIManager.changeUIStat mission", "click 1", "wait 0.1");
         Assert.Equal(12, Saved(Names.fuel));
         Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
@@ -88,7 +86,7 @@ public class MenuTests
         Assert.Equal(-6, hangar.GetChild(3).position.x, 1);
         Assert.InRange(hangar.GetChild(4).position.x, -0.2f, 0.2f);
         Assert.True(Shown("PrevHeliButton") && Shown("NextHeliButton") && Shown("BuyButton") && !Shown("ChooseButton"));
-        Assert.Equal("1000", Text("PriceText"));
+        Assert.Equal("1000", TextOf("PriceText"));
         Assert.Equal(200 * 150 / 450f, ((RectTransform)GameObject.Find("ArmorBar").transform).sizeDelta.x, 1);
         Assert.False(Shown("ArmorButton"));
         Assert.Same(MissionController.heli, GameObject.Find("HeliSelector").GetComponent<HeliSelector>().moves[1].heliRef);
@@ -97,7 +95,7 @@ public class MenuTests
         Assert.False(Shown("NextHeliButton"));
         Assert.InRange(hangar.GetChild(5).position.x, -0.2f, 0.2f);
         Assert.Equal(-6, hangar.GetChild(4).position.x, 1);
-        Assert.Equal("Toman 30000", Text("PriceText"));
+        Assert.Equal("Toman 30000", TextOf("PriceText"));
         Fresh.Run("click PrevHeliButton", "click PrevHeliButton", "wait 2");
         Assert.False(Shown("PrevHeliButton"));
         Assert.True(Shown("ChooseButton"));
@@ -109,7 +107,7 @@ public class MenuTests
     {
         Fresh.Start(Saves((Names.coin, 2000)));
         Fresh.Run("click HangarButton", "click MobilityButton");
-        Assert.Equal("20", Text("CoinForPurchaseText"));
+        Assert.Equal("20", TextOf("CoinForPurchaseText"));
         for (int level = 1; level <= 5; level++)
         {
             Fresh.Run("click MobilityButton", "click ConfirmButton");
@@ -149,7 +147,7 @@ public class MenuTests
         Assert.Equal(Color.red.r, page.GetChild(6).GetChild(0).GetComponent<Text>().color.r);
         Assert.False(Shown("PrevPackButton"));
         Fresh.Run("click 8");
-        Assert.Equal("! ﺪﺷﺎﺑ ﻩﺪﺷ ﺯﺎﺑ ﺪﯾﺎﺑ ﻞﺒﻗ ﻪﻠﺣﺮﻣ", Text("CoinPopupText"));
+        Assert.Equal("! ﺪﺷﺎﺑ ﻩﺪﺷ ﺯﺎﺑ ﺪﯾﺎﺑ ﻞﺒﻗ ﻪﻠﺣﺮﻣ", TextOf("CoinPopupText"));
 
         Fresh.Run("click NextPackButton");
         Assert.False(Shown("NextPackButton"));

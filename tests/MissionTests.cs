@@ -4,12 +4,11 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Fresh;
 using Names = DataStorage.DataNames;
 
 public class MissionTests
 {
-    static bool Shown(string name) => GameObject.Find(name) != null;
-    static int Saved(object key) => DataStorage.GetIntData(key);
 
     [Fact]
     public void HoldingFireWinsMissionOneThenNextRetryAndMenu()

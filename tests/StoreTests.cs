@@ -6,13 +6,11 @@ using TapsellSDK;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Fresh;
 using Names = DataStorage.DataNames;
 
 public class StoreTests
 {
-    static string Text(string name) => Fresh.Find<Text>(name).text;
-    static bool Shown(string name) => GameObject.Find(name) != null;
-    static int Saved(object key) => DataStorage.GetIntData(key);
     static bool Called(string call) => AndroidJavaObject.Calls.Any(c => c.EndsWith(call));
 
     [Fact]
@@ -25,7 +23,7 @@ public class StoreTests
 
         SoomlaStore.SetPaid("com.example.heli.coin2");
         Fresh.Run("click Coin2Button");
-        Assert.Equal("2500", Text("CoinText"));
+        Assert.Equal("2500", TextOf("CoinText"));
         Assert.Equal(2500, Saved(Names.coin));
         Assert.True(StoreController.RemoveAd);
         Assert.True(Called("disableBannerAds()"));
@@ -74,16 +72,16 @@ public class StoreTests
             Assert.Equal("zone-rewarded-coins", Tapsell.RequestedZones.Last());
             Fresh.Run("click VideoButton");
             Assert.Equal(50, Saved(Names.coin));
-            Assert.Equal("50", Text("CoinPopupText"));
+            Assert.Equal("50", TextOf("CoinPopupText"));
             Fresh.Run("click CloseCoinPopupButton", "wait 0.1");
             Assert.Equal(new[] { true, false, true }, flips);
 
             Tapsell.ViewerClosesEarly = true;
             Fresh.Run("click VideoButton");
-            Assert.Equal("ﺪﯿﻨﻛ ﺎﺷﺎﻤﺗ ﺎﻬﺘﻧﺍ ﺎﺗ ﺍﺭ ﻮﺋﺪﯾﻭ ﻪﻜﺳ ﺖﻓﺎﯾﺭﺩ ىﺍﺮﺑ", Text("CoinPopupText"));
+            Assert.Equal("ﺪﯿﻨﻛ ﺎﺷﺎﻤﺗ ﺎﻬﺘﻧﺍ ﺎﺗ ﺍﺭ ﻮﺋﺪﯾﻭ ﻪﻜﺳ ﺖﻓﺎﯾﺭﺩ ىﺍﺮﺑ", TextOf("CoinPopupText"));
             Tapsell.AdsAvailable = false;
             Fresh.Run("click CloseCoinPopupButton", "wait 0.1", "click VideoButton");
-            Assert.Equal("ﺪﯿﻨﻛ ﺵﻼﺗ ﺍﺪﻌﺑ ﺎﻔﻄﻟ", Text("CoinPopupText"));
+            Assert.Equal("ﺪﯿﻨﻛ ﺵﻼﺗ ﺍﺪﻌﺑ ﺎﻔﻄﻟ", TextOf("CoinPopupText"));
             Assert.Equal(50, StoreController.Coin);
             Assert.Equal(new[] { true, false, true, false }, flips);
         }
@@ -155,7 +153,7 @@ public class StoreTests
         Assert.Equal(1, Saved(Names.telegram));
         Application.internetReachability = NetworkReachability.NotReachable;
         Fresh.Run("click TelegramButton");
-        Assert.Equal("ﻪﻜﺒﺷ ﺎﺑ ﻁﺎﺒﺗﺭﺍ ﺭﺩ ﺎﻄﺧ", Text("CoinPopupText"));
+        Assert.Equal("ﻪﻜﺒﺷ ﺎﺑ ﻁﺎﺒﺗﺭﺍ ﺭﺩ ﺎﻄﺧ", TextOf("CoinPopupText"));
         Assert.Equal(100, StoreController.Coin);
     }
 }

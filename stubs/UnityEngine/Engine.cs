@@ -19,7 +19,7 @@ namespace UnityEngine
         public static float deltaTime => inFixed ? fixedDeltaTime : unscaledDelta * timeScale;
     }
 
-    public enum KeyCode { None, Space, Return, Escape, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Mouse0 }
+    public enum KeyCode { None, Space, C, X, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5 }
 
     public struct Touch
     {
