@@ -29,6 +29,11 @@ public class MissionTests
         Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
         Fresh.Run("MissionController.retryMission", "wait 0.1");
         Assert.Equal(12, Saved(Names.fuel));
+        MissionController.missionIndex = 40;
+        Fresh.Run("MissionController.EndGame", "click NextButton", "wait 0.1");
+        Assert.Equal(41, MissionController.missionIndex);
+        Assert.Equal(11, Saved(Names.fuel));
+        Assert.False(Shown("endGameUI"));
         DataStorage.SetIntData(Names.fuel, 0);
         Fresh.Run("MissionController.retryMission");
         Assert.True(Shown("fuelUI"));

@@ -10,17 +10,12 @@ namespace TapsellSDK
     public class TapsellResult
     {
         public string adId;
-        public string zoneId;
     }
 
-    public class TapsellError
-    {
-        public string message;
-    }
+    public class TapsellError { }
 
     public class TapsellAdFinishedResult
     {
-        public string adId;
         public bool completed;
     }
 
@@ -60,14 +55,14 @@ namespace TapsellSDK
                 if (!AdsAvailable) { onNoAdAvailable(zoneId); return; }
                 string id = "ad" + ++lastId;
                 filled.Add(id);
-                onAdAvailable(new TapsellResult { adId = id, zoneId = zoneId });
+                onAdAvailable(new TapsellResult { adId = id });
             });
         }
 
         public static void showAd(string adId, TapsellShowOptions options)
         {
             if (!filled.Remove(adId)) return;
-            rewardListener?.Invoke(new TapsellAdFinishedResult { adId = adId, completed = !ViewerClosesEarly });
+            rewardListener?.Invoke(new TapsellAdFinishedResult { completed = !ViewerClosesEarly });
         }
     }
 }
