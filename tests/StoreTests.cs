@@ -49,11 +49,12 @@ public class StoreTests
         StoreManager.OnPurchaseFinishedEvent += record;
         try
         {
-            Fresh.Start(() => SoomlaStore.SetOwned("com.example.heli.removead"));
+            Fresh.Start(() => { SoomlaStore.SetOwned("com.example.heli.removead"); SoomlaStore.SetOwned("com.example.heli.heli3"); });
             Fresh.Run("wait 0.1");
-            Assert.Equal(new[] { PurchaseState.PurchaseSuccessfulNoAlarm, PurchaseState.RestoreSuccessful }, states);
+            Assert.Equal(new[] { PurchaseState.PurchaseSuccessfulNoAlarm, PurchaseState.PurchaseSuccessfulNoAlarm, PurchaseState.RestoreSuccessful }, states);
             Assert.True(StoreController.RemoveAd);
             Assert.Equal(1, Saved(Names.removeAd));
+            Assert.Equal(1, Saved("Heli3"));
         }
         finally { StoreManager.OnPurchaseFinishedEvent -= record; }
     }

@@ -130,7 +130,7 @@ public class HeliSelector : MonoBehaviour
     }
     /// <summary>
     /// Unlocks every craft bought with real money whose purchaseId matches, saves it under the
-    /// object name, then refreshes the panel for the craft currently shown.
+    /// object name, then refreshes the panel for that craft and keeps the index of the craft shown.
     /// </summary>
     public void unlockHeli(string _itemId){
         for (int i = 0; i < heliSettings.Length; i++)
@@ -139,7 +139,7 @@ public class HeliSelector : MonoBehaviour
                 heliSettings[i].unlocked = true;
                 DataStorage.SetIntData(heliSettings[i].gameObject.name, 1);
                 int tmpHeliIndex = heliIndex;
-                heliIndex = tmpHeliIndex;
+                heliIndex = i;
                 loadSettingFromCurrentHeli();
                 heliIndex = tmpHeliIndex;
             }

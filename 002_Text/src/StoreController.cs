@@ -175,7 +175,9 @@ public class StoreController : MonoBehaviour {
             if (hs != null)
             {
                 hs.unlockHeli(itemId);
-                purchaseDebugUI.text = itemId + " unlock" + hs.getCurrentHeli() + " " + hs.getCurrentHeli().unlocked;
+                // getCurrentHeli needs a craft shown; a start-up restore comes before the hangar opens.
+                if (hs.heliIndex >= 0)
+                    purchaseDebugUI.text = itemId + " unlock" + hs.getCurrentHeli() + " " + hs.getCurrentHeli().unlocked;
             }
         }
         else
