@@ -11,12 +11,14 @@ public class PersianTests
     {
         // The game's own shaped popup text, from its plain letters.
         Assert.Equal("ﺪﯾﺭﺍﺪﻧ ﯽﻓﺎﻛ ﻪﻜﺳ", Persian.Convert("سكه كافی ندارید"));
+        // Lam and alef take their ligature ("try later").
+        Assert.Equal("ﺪﯿﻨﻛ ﺵﻼﺗ ﺍﺪﻌﺑ ﺎﻔﻄﻟ", Persian.Convert("لطفا بعدا تلاش كنید"));
     }
 
     [Fact]
     public void LatinRunsKeepTheirOrderInAPersianLine()
     {
-        Assert.Equal("Unity 5 \uFEE1\uFE8E\uFEE0\uFEB3", Persian.Convert("سلام Unity 5"));
+        Assert.Equal("Unity 5 \uFEE1\uFEFC\uFEB3", Persian.Convert("سلام Unity 5"));
     }
 
     [Fact]

@@ -12,5 +12,12 @@ namespace Skill.Framework.Text
         /// <param name="c">The c.</param>
         /// <returns>Equivalent persian character, if not return null. </returns>
         PersianCharacter GetMappedCharacter(char c);
+
+        /// <summary>
+        /// Determines the ligature that a lam forms with the specified alef.
+        /// </summary>
+        /// <param name="alef">The letter after a lam.</param>
+        /// <returns>The lam-alef ligature, if not return null. </returns>
+        PersianCharacter GetLamAlef(char alef);
     }
 }

@@ -5,7 +5,8 @@ namespace Skill.Framework.Text
     /// <summary>
     /// Maps each persian letter to its presentation forms (Unicode Arabic Presentation Forms-A and
     /// B). With includeArabic, the arabic letters that persian writes otherwise (kaf, yeh, alef
-    /// maksura, teh marbuta) are mapped as well; without it they are left as they are.
+    /// maksura, teh marbuta) are mapped as well; without it they are left as they are. An alef that
+    /// follows a lam maps to their ligature.
     /// </summary>
     public class PersianCharacterMap : IPersianCharacterMap
     {
@@ -27,23 +28,30 @@ namespace Skill.Framework.Text
             {0x0643, 0xFED9, 4}, {0x064A, 0xFEF1, 4}, {0x0649, 0xFEEF, 2}, {0x0629, 0xFE93, 2}
         };
 
+        // alef after a lam, first form of the lam-alef ligature, number of forms.
+        private static readonly int[,] _LamAlef = {
+            {0x0622, 0xFEF5, 2}, {0x0623, 0xFEF7, 2}, {0x0625, 0xFEF9, 2}, {0x0627, 0xFEFB, 2}
+        };
+
         private Dictionary<char, PersianCharacter> _Map = new Dictionary<char, PersianCharacter>();
+        private Dictionary<char, PersianCharacter> _LamAlefMap = new Dictionary<char, PersianCharacter>();
 
         public PersianCharacterMap(bool includeArabic)
         {
-            Add(_Persian);
+            Add(_Persian, _Map);
             if (includeArabic)
-                Add(_Arabic);
+                Add(_Arabic, _Map);
+            Add(_LamAlef, _LamAlefMap);
         }
 
-        private void Add(int[,] letters)
+        private void Add(int[,] letters, Dictionary<char, PersianCharacter> map)
         {
             for (int i = 0; i < letters.GetLength(0); i++)
             {
                 char first = (char)letters[i, 1];
                 int count = letters[i, 2];
                 char final = count > 1 ? (char)(first + 1) : first;
-                _Map[(char)letters[i, 0]] = count > 2
+                map[(char)letters[i, 0]] = count > 2
                     ? new PersianCharacter(first, final, (char)(first + 2), (char)(first + 3))
                     : new PersianCharacter(first, final, first, final);
             }
@@ -53,6 +61,12 @@ namespace Skill.Framework.Text
         {
             PersianCharacter result;
             return _Map.TryGetValue(c, out result) ? result : null;
+        }
+
+        public PersianCharacter GetLamAlef(char alef)
+        {
+            PersianCharacter result;
+            return _LamAlefMap.TryGetValue(alef, out result) ? result : null;
         }
     }
 }

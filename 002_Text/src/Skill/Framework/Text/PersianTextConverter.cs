@@ -40,7 +40,15 @@ namespace Skill.Framework.Text
         {
             _Chars.Clear();
             foreach (char c in line)
-                _Chars.Add(new CharInfo { SourceChar = c, Character = _Map.GetMappedCharacter(c), IsReversed = !IsLeftToRight(c) });
+            {
+                // A lam and the alef after it become one letter, their ligature, in the lam's place.
+                int last = _Chars.Count - 1;
+                PersianCharacter lamAlef = last >= 0 && _Chars[last].SourceChar == '\u0644' ? _Map.GetLamAlef(c) : null;
+                if (lamAlef != null)
+                    _Chars[last] = new CharInfo { SourceChar = c, Character = lamAlef, IsReversed = true };
+                else
+                    _Chars.Add(new CharInfo { SourceChar = c, Character = _Map.GetMappedCharacter(c), IsReversed = !IsLeftToRight(c) });
+            }
 
             for (int i = 0; i < _Chars.Count; i++)
             {
