@@ -95,6 +95,10 @@ public class CombatTests
         Assert.False(hc.shieldGo.activeSelf);
         float y = hc.transform.position.y;
         MissionController.hitPlayer(1000);
+        AudioSource help = Fresh.Find<AudioSource>("helpAudioSource");
+        help.Stop();
+        MissionController.hitPlayer(10);
+        Assert.False(help.isPlaying);
         Fresh.Run("wait 2.5");
         Assert.True(hc.transform.position.y < y - 1);
         Assert.True(Shown("retryGameUI"));
@@ -143,14 +147,17 @@ public class CombatTests
         Fresh.Run("wait 5.1");
         Assert.False(hc.isInvisible());
 
-        MissionController.inst.GodMode = false;
         float full = HealthWidth();
+        MissionController.inst.GodMode = false;
         MissionController.hitPlayer(40);
+        MissionController.inst.GodMode = true;
         Fresh.Run("click RepairButton");
         Assert.Equal(full * 60 / 80, HealthWidth(), 1);
+        MissionController.inst.GodMode = false;
         MissionController.hitPlayer(40);
+        MissionController.inst.GodMode = true;
         Fresh.Run("key Alpha5 0.1");
-        Assert.Equal(full, HealthWidth(), 1);
+        Assert.Equal(full * 40 / 80, HealthWidth(), 1);
 
     }
 }

@@ -40,6 +40,10 @@ public class MenuTests
         Fresh.Run("UIManager.changeUIStat mission", "click 1", "wait 0.1");
         Assert.Equal(12, Saved(Names.fuel));
         Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
+
+        Fresh.Start(Saves((Names.fuel, 10)));
+        Fresh.Run("wait 1.5");
+        Assert.Equal(11, Saved(Names.fuel));
     }
 
     [Fact]

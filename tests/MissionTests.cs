@@ -67,6 +67,8 @@ public class MissionTests
         }
         Assert.Equal(new[] { 1, 2, 3, 1, 2, 3, 1 }, Walk("LoopPath", 7));
         Assert.Equal(new[] { 1, 2, 1, 2, 1 }, Walk("BouncePath", 5));
+        GameObject.Find("BouncePath").GetComponent<PathMaker>().path.loopNode = null;
+        Assert.Equal(new[] { 1, 2, 1, 0, 1, 2 }, Walk("BouncePath", 6));
         Assert.Equal(new[] { 1, 2, 2, 2 }, Walk("PlainPath", 4));
     }
 
@@ -119,6 +121,19 @@ public class MissionTests
         Assert.Equal(x, hc.transform.position.x, 3);
         Fresh.Run("StickController.drag 239,222", "wait 1");
         Assert.True(hc.transform.position.x > x + 1);
+
+        Application.platform = RuntimePlatform.Android;
+        try
+        {
+            Transform stick = GameObject.Find("Stick").transform;
+            float at = stick.position.x;
+            Input.touches = new List<Touch> { new Touch { position = new Vector2(1500, 500), fingerId = 0 }, new Touch { position = new Vector2(240, 222), fingerId = 1 } };
+            Fresh.Run("StickController.pointerDown");
+            Input.touches = new List<Touch> { new Touch { position = new Vector2(250, 222), fingerId = 1 } };
+            Fresh.Run("StickController.drag");
+            Assert.Equal(at + 10, stick.position.x, 1);
+        }
+        finally { Application.platform = RuntimePlatform.LinuxPlayer; Input.touches.Clear(); }
     }
 
     [Fact]
@@ -175,6 +190,10 @@ public class MissionTests
             Assert.False(missile.extraFX.gameObject.activeSelf);
             Assert.Null(missile.extraFX.parent);
             Assert.Same(explosion, PoolManager.Fetch(missile.hitFx, Vector3.zero, Quaternion.identity));
+            explosion.GetComponent<DestroyMe>().countDown(0.5f);
+            Assert.True(explosion.gameObject.activeSelf);
+            Fresh.Run("wait 0.6");
+            Assert.False(explosion.gameObject.activeSelf);
 
             Flap flap = hc.GetComponentsInChildren<Flap>()[0];
             Quaternion turned = flap.transform.rotation;

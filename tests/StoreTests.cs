@@ -71,6 +71,9 @@ public class StoreTests
             Fresh.Run("click StoreButton", "wait 0.1");
             Assert.Equal("tapsell-key-heli", Tapsell.AppKey);
             Assert.Equal("zone-rewarded-coins", Tapsell.RequestedZones.Last());
+            GameObject store = GameObject.Find("StoreController");
+            store.SetActive(false);
+            store.SetActive(true);
             Fresh.Run("click VideoButton");
             Assert.Equal(50, Saved(Names.coin));
             Assert.Equal("50", TextOf("CoinPopupText"));

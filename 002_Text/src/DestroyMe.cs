@@ -22,7 +22,7 @@ public class DestroyMe : MonoBehaviour {
 
 	public void countDown(float _time){
 		timeout = _time;
-		destroy();
+		t = 0;
 	}
 
 	public void destroy(){

@@ -105,15 +105,19 @@ public class EnemyController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// A node with a positive stay halts movement until canMove runs after that many seconds. With
-	/// stay 0, canMove is invoked with no delay.
+	/// A node with a positive stay halts movement until canMove runs after that many seconds; a
+	/// stayOnLoop node halts only while moving backward. With stay 0, canMove is invoked with no delay.
 	/// </summary>
 	private void setDestPos(Vector3 _pos){
-		if(path.nodes[path.lastIndex].stay>0){
+		float s = path.nodes[path.lastIndex].stay;
+		if(path.nodes[path.lastIndex].stayOnLoop){
+			s*=Mathf.Clamp01(-path.lastDir);
+		}
+		if(s>0){
 			stay = true;
 		}
 		destPos = _pos;
-		Invoke("canMove",path.nodes[path.lastIndex].stay);
+		Invoke("canMove",s);
 	}
 	
 	public void hit(int _damage){
@@ -219,7 +223,7 @@ public class EnemyController : MonoBehaviour {
 		}
 		transform.LookAt(lookAtPos);
 		// Air enemies may shoot only once their rotation is close to zero on all axes.
-		if(transform.rotation.eulerAngles.magnitude<1){
+		if(Quaternion.Angle(transform.rotation,Quaternion.identity)<1){
 			setCanShoot();
 		}
 		if(moveType == MoveType.agressive){

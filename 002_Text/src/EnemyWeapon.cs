@@ -162,8 +162,8 @@ public class EnemyWeapon : MonoBehaviour {
 	private void makeArrow(){
 		if(ec.isDead()) return;
 		locked = true;
-		// muzzleIndex moves on only after a non-gun bullet is fetched, so it can lag shootIndex
-		// when the pool returns null.
+		// muzzleIndex moves on after each gun shot and each fetched non-gun bullet, so it can lag
+		// shootIndex when the pool returns null.
 		if(muzzleIndex<muzzlePoints.Length){
 			if(type != WeaponType.gun){
 				GameObject obj = PoolManager.Fetch(bullet,muzzlePoints[muzzleIndex].position, Quaternion.identity);
@@ -175,10 +175,11 @@ public class EnemyWeapon : MonoBehaviour {
 					hb.setSource(this);
 					hb.setIndex(muzzleIndex);
 					muzzleIndex = (int)Mathf.Repeat(muzzleIndex+1,muzzlePoints.Length);
-					bullets.Add(hb);
+					if(!bullets.Contains(hb)) bullets.Add(hb);
 				}
 			}else{
 				PoolManager.Fetch(bullet,muzzlePoints[muzzleIndex].position, Quaternion.LookRotation(-getDir()));
+				muzzleIndex = (int)Mathf.Repeat(muzzleIndex+1,muzzlePoints.Length);
 			}
 		}
 	}

@@ -85,7 +85,10 @@ public class FuelDispenser : MonoBehaviour {
 		if(long.TryParse(DataStorage.GetStringData(DataStorage.DataNames.lastFuelChargeTime),out _result)){
 
 		}else{
-			_result = System.DateTime.Now.Ticks-RefillTime;
+			// With no timestamp yet, one refill interval counts as passed, and that start is stored so
+			// later checks measure from it.
+			_result = System.DateTime.Now.Ticks-RefillTime*1000L*last4Digit;
+			DataStorage.SetStringData(DataStorage.DataNames.lastFuelChargeTime,_result.ToString());
 		}
 		return _result;
 	}

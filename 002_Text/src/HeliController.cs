@@ -350,7 +350,7 @@ public class HeliController : MonoBehaviour
         }
 
         currentHealth -= _damage;
-        if (currentHealth <= 0)
+        if (currentHealth <= 0 && !isDead)
         {
             currentHealth = 0;
             HeliGeneral.PlayHelpSfx(transform.position);

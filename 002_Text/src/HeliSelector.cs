@@ -222,13 +222,8 @@ public class HeliSelector : MonoBehaviour
 
         // The next button is hidden only when _index equals maxHeli, so maxHeli must match the
         // last index in moves.
-        if (_index == 0) prevUI.SetActive(false);
-        else if (_index == maxHeli) nextUI.SetActive(false);
-        else
-        {
-            prevUI.SetActive(true);
-            nextUI.SetActive(true);
-        }
+        prevUI.SetActive(_index != 0);
+        nextUI.SetActive(_index != maxHeli);
 
         heliIndex = _index;
         loadSettingFromCurrentHeli();

@@ -27,9 +27,8 @@ public class HeliSpecial : MonoBehaviour {
 	
 	void Update () {
         if (Application.platform != RuntimePlatform.Android) {
-            // GetKey is true on every frame the key is held, so Shoot repeats each frame unless
-            // something else limits it.
-            if (Input.GetKey(fireKey)) {
+            // GetKeyDown is true only on the frame the key goes down, so one press fires once.
+            if (Input.GetKeyDown(fireKey)) {
                 HeliSpecial hs = MissionController.GetPlayer().getSpecial(type);
                 if (hs != null) {
                     Shoot(type);

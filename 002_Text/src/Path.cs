@@ -70,7 +70,8 @@ public class Path
         lastDir = dir;
         if (type == PathType.Bounce)
         {
-            if (isLastNode(_index) || isLoopNodeOnReturn(_index))
+            // Without a loop node, the first node turns the return back forward.
+            if (isLastNode(_index) || isLoopNodeOnReturn(_index) || (_index <= 0 && dir < 0))
             {
                 dir = -dir;
             }

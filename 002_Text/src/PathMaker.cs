@@ -38,7 +38,8 @@ public class PathMaker : MonoBehaviour {
             {
                 if (path.type == Path.PathType.Loop)
                 {
-                    Gizmos.DrawLine(curr, path.loopNode.position);
+                    // With no loop node set, the path returns to node 0.
+                    Gizmos.DrawLine(curr, path.loopNode != null ? path.loopNode.position : next);
                 }
             }
             else

@@ -16,6 +16,7 @@ public class StickController : MonoBehaviour
 	public float resetSpeed = 2f;
 
 	private int touchIndex;
+	private int fingerId;
 	// Use this for initialization
 	void Start ()
 	{	
@@ -55,6 +56,7 @@ public class StickController : MonoBehaviour
 			
 			if (stickArea.Contains(Input.GetTouch(i).position)) {
 				touchIndex = i;
+				fingerId = Input.GetTouch(i).fingerId;
 				break;
 			}
 		}
@@ -89,6 +91,10 @@ public class StickController : MonoBehaviour
 	public void drag()
 	{
 		if (Application.platform == RuntimePlatform.Android) {
+			// Indices shift when another finger lifts, so the steering finger is found again by its id.
+			for (int i = 0; touchIndex >= 0 && i < Input.touchCount; i++) {
+				if (Input.GetTouch(i).fingerId == fingerId) touchIndex = i;
+			}
 			if (touchIndex >= 0 && touchIndex <= Input.touchCount - 1) {
 				Vector2 vect2 = Input.GetTouch (touchIndex).position;
 				Vector3 newPos = new Vector3(vect2.x, vect2.y, 0) - restPos;

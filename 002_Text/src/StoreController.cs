@@ -56,9 +56,10 @@ public class StoreController : MonoBehaviour {
         _text.text = RemoveAd.ToString() + DataStorage.GetIntData(DataStorage.DataNames.removeAd).ToString();
     }
 
-    void OnDisable()
+    void OnDestroy()
     {
-        // Unsubscribing keeps the static events from calling a disabled or destroyed store.
+        // Unsubscribing keeps the static events from calling a destroyed store. A hidden store stays
+        // subscribed, since Start, which subscribes, does not run again when it is shown.
         AdManager.onVideoAdFinishedEvent -= AdManager_OnVideoAdFinishedEvent;
         StoreManager.OnPurchaseFinishedEvent -= StoreManager_OnPurchaseFinishedEvent;
     }

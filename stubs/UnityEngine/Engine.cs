@@ -24,11 +24,12 @@ namespace UnityEngine
     public struct Touch
     {
         public Vector2 position { get; set; }
+        public int fingerId { get; set; }
     }
 
     public static class Input
     {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), released = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>(), released = new HashSet<KeyCode>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         /// <summary>Touches on the screen, set by the host.</summary>
         public static List<Touch> touches = new List<Touch>();
@@ -36,18 +37,19 @@ namespace UnityEngine
         public static int touchCount => touches.Count;
         public static Touch GetTouch(int index) => touches[index];
         public static bool GetKey(KeyCode key) => held.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => pressed.Contains(key);
         public static bool GetKeyUp(KeyCode key) => released.Contains(key);
         public static float GetAxis(string name) => axes.TryGetValue(name, out float v) ? v : 0;
 
-        /// <summary>Host: presses or releases a key; a release shows in GetKeyUp for one frame.</summary>
+        /// <summary>Host: presses or releases a key; a press shows in GetKeyDown and a release in GetKeyUp for one frame.</summary>
         public static void SetKey(KeyCode key, bool down)
         {
-            if (down) held.Add(key);
+            if (down) { if (held.Add(key)) pressed.Add(key); }
             else if (held.Remove(key)) released.Add(key);
         }
 
         public static void SetAxis(string name, float value) => axes[name] = value;
-        internal static void EndFrame() => released.Clear();
+        internal static void EndFrame() { pressed.Clear(); released.Clear(); }
     }
 
     public static class Screen

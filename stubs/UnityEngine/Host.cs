@@ -128,6 +128,7 @@ namespace UnityEngine
                 if (go.activeInHierarchy && go.live) ActivationChanged(go, false);
                 foreach (GameObject g in Tree(go).Reverse())
                 {
+                    foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().Where(m => m.awoken).ToList()) Send(mb, "OnDestroy");
                     foreach (Component c in g.components) c.destroyed = true;
                     g.destroyed = true;
                 }

@@ -77,6 +77,10 @@ namespace UnityEngine
 
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
+        /// <summary>The angle in degrees of the rotation between a and b.</summary>
+        public static float Angle(Quaternion a, Quaternion b) =>
+            (float)(Math.Acos(Math.Min(Math.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w), 1)) * 360 / Math.PI);
+
         static Quaternion AxisAngle(Vector3 axis, float deg)
         {
             double h = deg * Math.PI / 360;
