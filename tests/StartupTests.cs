@@ -23,5 +23,14 @@ public class StartupTests
         Assert.Single(Object.FindObjectsOfType<StoreManager>());
         Assert.Single(Object.FindObjectsOfType<ManagersLoader>());
         Assert.Empty(Host.Errors);
+
+        // Instance asked for before any AdManager has woken: the loader's prefab builds its providers.
+        Object.Destroy(ads.gameObject);
+        Fresh.Run("wait 0.1");
+        ManagersLoader loader = Object.FindObjectOfType<ManagersLoader>();
+        GameObject prefab = loader.ManagersPrefab;
+        Host.Build(() => { loader.ManagersPrefab = Object.Instantiate(prefab); Host.MakeAsset(loader.ManagersPrefab); });
+        try { Assert.NotNull(AdManager.Instance.MyAdadBanner); }
+        finally { Object.Destroy(loader.ManagersPrefab); loader.ManagersPrefab = prefab; Fresh.Run("wait 0.1"); }
     }
 }

@@ -82,9 +82,9 @@ public class AdManager : MonoBehaviour
 
   void Awake()
   {
-    // Only the first instance to wake becomes the reference and builds providers. Any other copy
-    // leaves its arrays null.
-    if (_reference == null) 
+    // Only the first instance to wake becomes the reference and builds providers; Instance may have
+    // named it just before. Any other copy leaves its arrays null.
+    if (_reference == null || _reference == this) 
     {
       _reference = this;
       switch (PortalManager.MyPortal) 
