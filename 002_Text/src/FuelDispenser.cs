@@ -85,8 +85,8 @@ public class FuelDispenser : MonoBehaviour {
 		if(long.TryParse(DataStorage.GetStringData(DataStorage.DataNames.lastFuelChargeTime),out _result)){
 
 		}else{
-			// With no timestamp yet, one refill interval counts as passed, and that start is stored so
-			// later checks measure from it.
+			// With no timestamp yet, the start is taken as one refill interval ago and stored, so the
+			// next check refills a unit and later checks measure from it.
 			_result = System.DateTime.Now.Ticks-RefillTime*1000L*last4Digit;
 			DataStorage.SetStringData(DataStorage.DataNames.lastFuelChargeTime,_result.ToString());
 		}
