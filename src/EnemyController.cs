@@ -96,10 +96,6 @@ public class EnemyController : MonoBehaviour {
 	}
 	
 	private void canMove(){
-		float s = path.nodes[path.lastIndex].stay;
-		if(path.nodes[path.lastIndex].stayOnLoop){
-			s*=Mathf.Clamp01(-path.lastDir);
-		}
 		stay = false;
 		setTrigger("run");
 	}
@@ -122,13 +118,12 @@ public class EnemyController : MonoBehaviour {
 	
 	public void hit(int _damage){
 		if(cHealth>0){
-			float uv = 1;
-			uv = HeliGeneral.GetUpgradeValue(HeliGeneral.damageUpgrade);
+			float uv = HeliGeneral.GetUpgradeValue(HeliGeneral.damageUpgrade);
 			// Damage is scaled by the damage upgrade value. For example, 20 damage with a value of
 			// 0.8 removes 16 health.
-			cHealth-=(int)((float)_damage*uv);
+			cHealth-=(int)(_damage*uv);
 			if(healthT!=null){
-				healthT.localScale = new Vector3(Mathf.Clamp01((float)cHealth/(float)health),1,1);
+				healthT.localScale = new Vector3(Mathf.Clamp01((float)cHealth/health),1,1);
 			}
 			if(cHealth<=0){
 				setTrigger("die");
@@ -237,8 +232,7 @@ public class EnemyController : MonoBehaviour {
 	/// degrees; the result is clamped to ±10 (maxRot.z).
 	/// </summary>
 	private void handleAirSmoothness(){
-		float z = innerSelf.rotation.eulerAngles.z;
-		z = Mathf.Clamp(rotMult*-moveSpeed.x,-maxRot.z,maxRot.z);
+		float z = Mathf.Clamp(rotMult*-moveSpeed.x,-maxRot.z,maxRot.z);
 		innerSelf.rotation = Quaternion.Lerp(innerSelf.rotation,Quaternion.Euler(0,0,z),Time.fixedDeltaTime*5);
 	}
 	

@@ -225,7 +225,7 @@ public class HeliBullet : MonoBehaviour
 
     void makeFX(Vector3 _pos)
     {
-        PoolObject expl = PoolManager.Fetch(hitFx, _pos, Quaternion.identity);
+        PoolManager.Fetch(hitFx, _pos, Quaternion.identity);
     }
 
     void OnDrawGizmos()

@@ -204,7 +204,7 @@ public class HeliController : MonoBehaviour
 
             if (!mc.boundry.Contains(transform.position) && !explod)
             {
-                PoolObject destroyFx = PoolManager.Fetch(HeliGeneral.getDestroyFx(), transform.position, Quaternion.identity);
+                PoolManager.Fetch(HeliGeneral.getDestroyFx(), transform.position, Quaternion.identity);
                 explod = true;
             }
         }
@@ -397,7 +397,7 @@ public class HeliController : MonoBehaviour
 
         GUI.DrawTexture(new Rect(trackCheck.x + trackCheck.width * 0.22f, trackCheck.y, trackCheck.width * 0.54f, trackCheck.height * 0.05f), HeliGeneral.GetHealthEmptyUI());
         // The fill width is scaled by the health fraction, e.g. 40 of 100 fills 40%.
-        GUI.DrawTexture(new Rect(trackCheck.x + trackCheck.width * 0.22f, trackCheck.y, trackCheck.width * 0.54f * ((float)currentHealth / (float)health), trackCheck.height * 0.05f), HeliGeneral.GetHealthUI());
+        GUI.DrawTexture(new Rect(trackCheck.x + trackCheck.width * 0.22f, trackCheck.y, trackCheck.width * 0.54f * ((float)currentHealth / health), trackCheck.height * 0.05f), HeliGeneral.GetHealthUI());
     }
 	
 	void OnDrawGizmos()

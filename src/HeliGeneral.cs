@@ -103,8 +103,7 @@ public class HeliGeneral : MonoBehaviour
     {
         float maxV = 1 + maxUpgradePercent;
         float cur = 1 + upgradeLevel * GetUpgradePercentValue();
-        float normal = cur / maxV;
-        return normal;
+        return cur / maxV;
     }
 
     public static void EnableMissile()

@@ -56,8 +56,6 @@ public class HeliSelector : MonoBehaviour
     /// armor from health, damage as the summed bullet damage of all its weapons.
     /// </summary>
     void setSettingFromPrefab(){
-        // The largest damage total is worked out here but nothing reads it after the loop.
-        int maxMaxDamage = 0;
         heliSettings = new HeliSetting[moves.Count]; 
         for (int i = 0; i < moves.Count; i++)
         {
@@ -71,9 +69,6 @@ public class HeliSelector : MonoBehaviour
             for (int j = 0; j < hws.Length; j++)
             {
                 maxDamage += hws[j].bullet.gameObject.GetComponent<HeliBullet>().damage;
-            }
-            if(maxDamage > maxMaxDamage){
-                maxMaxDamage = maxDamage;
             }
             hs.mobility = hc.movement.magnitude;
             hs.armor = hc.health;
@@ -117,13 +112,13 @@ public class HeliSelector : MonoBehaviour
         int price = 0;
         switch(_stat){
             case UIManager.ConfirmStat.mobility :
-                price = (int)((int)(GetHeliPriceByType()) * (heliSettings[heliIndex].mobilityUpgrade + 1) * 0.04f);
+                price = (int)(GetHeliPriceByType() * (heliSettings[heliIndex].mobilityUpgrade + 1) * 0.04f);
             break;
             case UIManager.ConfirmStat.armor :
-                price = (int)((int)(GetHeliPriceByType()) * (heliSettings[heliIndex].armorUpgrade + 1) * 0.04f);
+                price = (int)(GetHeliPriceByType() * (heliSettings[heliIndex].armorUpgrade + 1) * 0.04f);
             break;
             case UIManager.ConfirmStat.damage :
-                price = (int)((int)(GetHeliPriceByType()) * (heliSettings[heliIndex].damageUpgrade + 1) * 0.04f);
+                price = (int)(GetHeliPriceByType() * (heliSettings[heliIndex].damageUpgrade + 1) * 0.04f);
             break;
         }
         return price;

@@ -102,7 +102,6 @@ public class Path
             // A plain path stops at its last node and keeps returning it.
             _index = Mathf.Clamp(_index, 0, nodes.Length - 1);
         }
-        Vector3 pos = nodes[_index].pos;
-        return pos;
+        return nodes[_index].pos;
     }
 }

@@ -6,8 +6,7 @@ public class StateTest : StateMachineBehaviour {
 	{
 		// The next-clip array is empty unless a transition is in progress on layer 0, so index 0
 		// is read only after this check.
-		int ccc = animator.GetNextAnimatorClipInfo (0).Length;
-		if (ccc > 0) {
+		if (animator.GetNextAnimatorClipInfo (0).Length > 0) {
 			Debug.Log ("on " +  animator.GetNextAnimatorClipInfo (0) [0].clip.name);
 		}
 	}

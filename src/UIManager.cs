@@ -290,12 +290,10 @@ public class UIManager : MonoBehaviour {
 	/// Enum.Parse is case-sensitive and throws for names that are not in the enum.
 	/// </summary>
 	private MenuStat parseEnum(string _stat){
-		MenuStat stat=(MenuStat)System.Enum.Parse(typeof(MenuStat),_stat);
-		return stat;
+		return (MenuStat)System.Enum.Parse(typeof(MenuStat),_stat);
 	}
 	private ConfirmStat parseConfirmEnum(string _stat){
-		ConfirmStat stat=(ConfirmStat)System.Enum.Parse(typeof(ConfirmStat),_stat);
-		return stat;
+		return (ConfirmStat)System.Enum.Parse(typeof(ConfirmStat),_stat);
 	}
 
 	public void PlayAudio(AudioClip _clip){
