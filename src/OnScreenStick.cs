@@ -9,15 +9,15 @@ public class OnScreenStick : MonoBehaviour {
     /// <summary>
     /// Half the border width, used as the largest stick offset on each axis.
     /// </summary>
-    float hbsx;
-    float bsx;// borderWidth;
+    float halfBorderWidth;
+    float borderWidth;
 
     private void Awake()
     {
-        bsx = borderT.sizeDelta.x ;
-        hbsx = bsx / 2;
+        borderWidth = borderT.sizeDelta.x ;
+        halfBorderWidth = borderWidth / 2;
         // Forces a square border so both axes have the same range.
-        borderT.sizeDelta = new Vector2(bsx,bsx);
+        borderT.sizeDelta = new Vector2(borderWidth,borderWidth);
     }
 
     public void onTouchDown(BaseEventData _data)
@@ -27,28 +27,21 @@ public class OnScreenStick : MonoBehaviour {
         borderT.position = restPos;
         borderT.gameObject.SetActive(true);
         stickT.localPosition = Vector3.zero;
-
-        Rect r3 = new Rect(new Vector2(borderT.position.x, borderT.position.y), new Vector2(bsx, bsx));
-
     }
     public void onTouchMove(BaseEventData _data)
     {
         PointerEventData eventData = (PointerEventData)_data;
         stickPos = eventData.position;
-        Rect r = borderT.rect;
 
         Vector2 tempPos = stickPos;
         stickT.position = tempPos;
   
         // Clamping happens in local space, so the stick stays inside the square, not a circle;
         // diagonals can reach about 1.41 times the radius.
-        stickT.localPosition = new Vector3(Mathf.Clamp(stickT.localPosition.x, -hbsx, hbsx), Mathf.Clamp(stickT.localPosition.y, -hbsx, hbsx), 0);
-        tempPos = stickT.position;
-        Vector3 dir = tempPos - (Vector2)restPos;
+        stickT.localPosition = new Vector3(Mathf.Clamp(stickT.localPosition.x, -halfBorderWidth, halfBorderWidth), Mathf.Clamp(stickT.localPosition.y, -halfBorderWidth, halfBorderWidth), 0);
 
-        // This replaces the earlier difference; each axis ends in -1..1, e.g. 50 at radius 50
-        // gives 1.
-        dir = stickT.localPosition / (borderT.sizeDelta.x / 2);
+        // Each axis ends in -1..1, e.g. 50 at radius 50 gives 1.
+        Vector3 dir = stickT.localPosition / (borderT.sizeDelta.x / 2);
         print(dir + "\t" + stickT.localPosition + "\t" + borderT.sizeDelta);
 
         MissionController.GetPlayer().externalForce = dir;
