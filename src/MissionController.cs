@@ -26,7 +26,7 @@ public class Wave
         if (count < maxCount)
         {
             GameObject temp = PoolManager.Fetch(enemy, Vector3.zero, Quaternion.identity);
-            EnemyController temp1 = temp.GetComponent<EnemyController>();
+            EnemyController ec = temp.GetComponent<EnemyController>();
 
             PathMaker pm;
             if (pathMaker != null)
@@ -36,10 +36,10 @@ public class Wave
             {
                 // A shared path is taken out of the pool and stays out until restorePath returns
                 // it.
-                pm = MissionController.getPath(temp1.type);
+                pm = MissionController.getPath(ec.type);
             }
-            temp1.setPath(pm, this, _i, mc);
-            HeliController.enemies.Add(temp1);
+            ec.setPath(pm, this, _i, mc);
+            HeliController.enemies.Add(ec);
         }
         count++;
     }
