@@ -74,8 +74,8 @@ public class UIManager : MonoBehaviour {
 	public static void UpdateFuel(){
 		getInst ();
 		if (inst.fuelT != null) {
-			// Fuel is drawn on a 15-unit scale over 150 width; 10 fuel gives width 100.
-			inst.fuelT.sizeDelta = new Vector2 (FuelDispenser.Fuel / 15f * 150f, inst.fuelT.sizeDelta.y);
+			// Fuel is drawn on a MaxFuel (15) scale over 150 width; 10 fuel gives width 100.
+			inst.fuelT.sizeDelta = new Vector2 ((float)FuelDispenser.Fuel / FuelDispenser.MaxFuel * 150f, inst.fuelT.sizeDelta.y);
 			// Deactivating then reactivating the bar makes it redraw at the new size.
 			inst.fuelT.gameObject.SetActive (false);
 			inst.fuelT.gameObject.SetActive (true);
