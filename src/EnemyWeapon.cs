@@ -13,7 +13,7 @@ public class EnemyWeapon : MonoBehaviour {
 	public int clipSize = 5;
 	public float reloadTime = 1;
 	public AttackType attackType;
-	public UnityEngine.Transform[] muzzlePoints;
+	public Transform[] muzzlePoints;
 	public bool[] targetings;
 	[HideInInspector]
 	public float aimSpeed = 1;
@@ -22,9 +22,9 @@ public class EnemyWeapon : MonoBehaviour {
 	[HideInInspector]
 	public float targetingTimeout=0;
 	[HideInInspector]
-	public UnityEngine.Transform turret;
+	public Transform turret;
 	[HideInInspector]
-	public UnityEngine.Transform cannon;
+	public Transform cannon;
 	[HideInInspector]
 	public bool targeting = false;//shooting?
 	[HideInInspector]
